@@ -1,0 +1,20 @@
+using UnityEngine;
+/// <summary>
+/// Holds no logic; Start and Update are empty.
+/// </summary>
+public class Coins : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+}
