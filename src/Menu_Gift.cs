@@ -46,6 +46,7 @@ public class Menu_Gift : MonoBehaviour
     void Start()
     {
         audioSource = GetComponent<AudioSource>();
+        Manager.Instance.OnNotificationClicked += OnNotificationClicked;
     }
 
     private void OnEnable()
