@@ -26,7 +26,16 @@ public static class Program
         }
         string line;
         while (!Host.Quitted && (line = Console.ReadLine()) != null)
-            Run(line);
+        {
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e)
+            {
+                Host.LogException(e);
+            }
+        }
         if (!Host.Quitted)
             Run("quit");
     }

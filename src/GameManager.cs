@@ -158,7 +158,7 @@ public class GameManager : BaseKustomFSM
     /// </summary>
     int MarkLevelPassed(out int level, out int levelindex)
     {
-        levelindex = PlayerPrefs.GetInt("CurrentLevelIndex");
+        levelindex = PlayerPrefs.GetInt("CurrentLevelIndex", 1);
 
         string levelValue = this.menuLevels.arrayLevels[levelindex - 1];
 

@@ -1,5 +1,5 @@
 // Stand-in for DOTween (Demigiant, DG.Tweening): a plain stand-in with only the members the game
-// calls. Tweens move/scale a Transform frame by frame from a hidden driver object "[DOTween]".
+// calls. Tweens move or scale a Transform linearly frame by frame, driven by a hidden object.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,208 +8,132 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, OutQuad, InCubic, OutCubic, OutElastic }
+    public enum Ease { Linear, InCubic, OutCubic, OutElastic }
 
     public enum LoopType { Restart, Yoyo }
 
-    /// <summary>Result of advancing a tween by one step.</summary>
-    internal enum TweenStatus { Running, Completed, Killed }
-
-    public abstract class Tween
+    public class Tween
     {
-        internal Ease ease = Ease.OutQuad; // DOTween's default ease
         internal int loops = 1;
-        internal LoopType loopType = LoopType.Restart;
+        internal LoopType loopType;
         internal bool inSequence;
-        internal bool killed;
 
-        public bool IsActive() => !killed;
-
-        public void Kill() => killed = true;
-
-        internal abstract TweenStatus Advance(float dt);
+        /// <summary>Advances by dt; false once done.</summary>
+        internal virtual bool Advance(float dt) { return false; }
     }
 
-    /// <summary>A tween of one Vector3 value of a Transform (position or local scale).</summary>
+    /// <summary>Tweens one Vector3 of a Transform from its value at the first step to the end value.</summary>
     public class Tweener : Tween
     {
         readonly Transform target;
-        readonly Func<Transform, Vector3> getter;
-        readonly Action<Transform, Vector3> setter;
-        readonly Vector3 endValue;
+        readonly Func<Transform, Vector3> get;
+        readonly Action<Transform, Vector3> set;
+        readonly Vector3 end;
         readonly float duration;
-        readonly Func<Vector3, Vector3, float, Vector3> evaluate;
+        internal Func<Vector3, Vector3, float, Vector3> value = Vector3.LerpUnclamped;
         bool started;
-        Vector3 startValue;
+        Vector3 start;
         float elapsed;
-        int completedLoops;
+        int loop;
 
-        internal Tweener(Transform target, Func<Transform, Vector3> getter, Action<Transform, Vector3> setter,
-            Vector3 endValue, float duration, Func<Vector3, Vector3, float, Vector3> evaluate = null)
+        internal Tweener(Transform target, Func<Transform, Vector3> get, Action<Transform, Vector3> set, Vector3 end, float duration)
         {
             this.target = target;
-            this.getter = getter;
-            this.setter = setter;
-            this.endValue = endValue;
+            this.get = get;
+            this.set = set;
+            this.end = end;
             this.duration = duration;
-            this.evaluate = evaluate;
         }
 
-        internal override TweenStatus Advance(float dt)
+        internal override bool Advance(float dt)
         {
-            if (killed || !target)
-            {
-                killed = true;
-                return TweenStatus.Killed;
-            }
+            if (!target)
+                return false;
             if (!started)
             {
                 started = true;
-                startValue = getter(target);
+                start = get(target);
             }
             elapsed += dt;
-            while (duration <= 0f || elapsed >= duration)
-            {
-                bool last = duration <= 0f || (loops >= 0 && completedLoops + 1 >= loops);
-                if (last)
+            for (; elapsed >= duration; loop++, elapsed -= duration)
+                if (loops >= 0 && loop + 1 >= loops)
                 {
-                    Apply(completedLoops, 1f);
-                    return TweenStatus.Completed;
+                    set(target, value(start, end, Progress(loop, 1)));
+                    return false;
                 }
-                elapsed -= duration;
-                completedLoops++;
-            }
-            Apply(completedLoops, elapsed / duration);
-            return TweenStatus.Running;
+            set(target, value(start, end, Progress(loop, elapsed / duration)));
+            return true;
         }
 
-        void Apply(int loopIndex, float t)
+        /// <summary>An odd Yoyo loop plays backwards.</summary>
+        float Progress(int index, float t)
         {
-            // A Yoyo loop with an odd index plays backwards in time.
-            bool backwards = loopType == LoopType.Yoyo && loopIndex % 2 == 1;
-            float k = EaseUtil.Evaluate(ease, backwards ? 1f - t : t);
-            Vector3 value = evaluate != null
-                ? evaluate(startValue, endValue, k)
-                : startValue + (endValue - startValue) * k;
-            setter(target, value);
+            return loopType == LoopType.Yoyo && index % 2 == 1 ? 1 - t : t;
         }
     }
 
     /// <summary>Plays appended tweens and callbacks one after another.</summary>
     public class Sequence : Tween
     {
-        readonly List<object> items = new List<object>();
-        int current;
+        readonly Queue<object> items = new Queue<object>();
 
         public Sequence Append(Tween tween)
         {
             tween.inSequence = true;
-            items.Add(tween);
+            items.Enqueue(tween);
             return this;
         }
 
         public Sequence AppendCallback(TweenCallback callback)
         {
-            items.Add(callback);
+            items.Enqueue(callback);
             return this;
         }
 
-        public Sequence Play() => this; // sequences play from creation, like tweens
+        public Sequence Play() { return this; }
 
-        internal override TweenStatus Advance(float dt)
+        internal override bool Advance(float dt)
         {
-            if (killed)
+            while (items.Count > 0)
             {
-                return TweenStatus.Killed;
-            }
-            while (current < items.Count)
-            {
-                TweenCallback callback = items[current] as TweenCallback;
+                TweenCallback callback = items.Peek() as TweenCallback;
+                if (callback == null && ((Tween)items.Peek()).Advance(dt))
+                    return true;
+                items.Dequeue();
                 if (callback != null)
-                {
-                    current++;
                     callback();
-                    continue;
-                }
-                TweenStatus status = ((Tween)items[current]).Advance(dt);
-                if (status == TweenStatus.Killed)
-                {
-                    killed = true;
-                    return TweenStatus.Killed;
-                }
-                if (status == TweenStatus.Running)
-                {
-                    return TweenStatus.Running;
-                }
-                current++;
-                dt = 0f;
+                dt = 0;
             }
-            return TweenStatus.Completed;
+            return false;
         }
     }
 
-    internal static class EaseUtil
-    {
-        public static float Evaluate(Ease ease, float t)
-        {
-            switch (ease)
-            {
-                case Ease.Linear:
-                    return t;
-                case Ease.InCubic:
-                    return t * t * t;
-                case Ease.OutCubic:
-                    return 1f - (1f - t) * (1f - t) * (1f - t);
-                case Ease.OutElastic:
-                    return t <= 0f || t >= 1f
-                        ? t
-                        : MathF.Pow(2f, -10f * t) * MathF.Sin((t * 10f - 0.75f) * (2f * MathF.PI / 3f)) + 1f;
-                default: // Unset, OutQuad
-                    return 1f - (1f - t) * (1f - t);
-            }
-        }
-    }
-
-    /// <summary>Hidden driver: ticks every running tween once per frame.</summary>
     public class DOTweenComponent : MonoBehaviour
     {
-        void Update() => DOTween.Tick(Time.deltaTime);
+        void Update()
+        {
+            foreach (Tween tween in DOTween.running.ToArray())
+                if (tween.inSequence || !tween.Advance(Time.deltaTime))
+                    DOTween.running.Remove(tween);
+        }
     }
 
     public static class DOTween
     {
         static DOTweenComponent driver;
-        static readonly List<Tween> running = new List<Tween>();
+        internal static readonly List<Tween> running = new List<Tween>();
 
-        public static Sequence Sequence()
-        {
-            Sequence sequence = new Sequence();
-            Register(sequence);
-            return sequence;
-        }
+        public static Sequence Sequence() { return Play(new Sequence()); }
 
-        internal static T Register<T>(T tween) where T : Tween
+        internal static T Play<T>(T tween) where T : Tween
         {
             if (!driver)
             {
+                running.Clear();
                 driver = new GameObject("[DOTween]").AddComponent<DOTweenComponent>();
             }
             running.Add(tween);
             return tween;
-        }
-
-        internal static void Tick(float dt)
-        {
-            // Callbacks may start new tweens, so work on a snapshot.
-            Tween[] snapshot = running.ToArray();
-            foreach (Tween tween in snapshot)
-            {
-                bool done = tween.inSequence || tween.Advance(dt) != TweenStatus.Running;
-                if (done)
-                {
-                    running.Remove(tween);
-                }
-            }
         }
     }
 
@@ -217,56 +141,33 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return DOTween.Register(new Tweener(target, t => t.position, (t, v) => t.position = v, endValue, duration));
+            return DOTween.Play(new Tweener(target, t => t.position, (t, v) => t.position = v, endValue, duration));
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
-            return DOTween.Register(new Tweener(target, t => t.localScale, (t, v) => t.localScale = v,
-                new Vector3(endValue, endValue, endValue), duration));
+            return DOTween.Play(new Tweener(target, t => t.localScale, (t, v) => t.localScale = v, Vector3.one * endValue, duration));
         }
 
-        /// <summary>
-        /// A new random scale offset 'vibrato' times over the duration, shrinking to nothing when
-        /// fadeOut; ends at the original scale. (randomness is not used.)
-        /// </summary>
-        public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1f,
-            int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+        /// <summary>A random scale offset each frame, shrinking when fadeOut; ends at the start scale.</summary>
+        public static Tweener DOShakeScale(this Transform target, float duration, float strength, int vibrato, float randomness, bool fadeOut)
         {
-            int step = -1;
-            Vector3 offset = Vector3.zero;
-            Func<Vector3, Vector3, float, Vector3> shake = (start, end, k) =>
+            Tweener shake = new Tweener(target, t => t.localScale, (t, v) => t.localScale = v, Vector3.zero, duration);
+            shake.value = (start, end, k) =>
             {
-                if (k >= 1f)
-                {
-                    return start;
-                }
-                int current = (int)(k * Math.Max(1, vibrato));
-                if (current != step)
-                {
-                    step = current;
-                    float amount = strength * (fadeOut ? 1f - k : 1f);
-                    offset = new Vector3(UnityEngine.Random.Range(-amount, amount),
-                        UnityEngine.Random.Range(-amount, amount), UnityEngine.Random.Range(-amount, amount));
-                }
-                return start + offset;
+                float amount = k >= 1 ? 0 : strength * (fadeOut ? 1 - k : 1);
+                return start + new Vector3(UnityEngine.Random.Range(-amount, amount), UnityEngine.Random.Range(-amount, amount), UnityEngine.Random.Range(-amount, amount));
             };
-            Tweener tweener = new Tweener(target, t => t.localScale, (t, v) => t.localScale = v,
-                Vector3.zero, duration, shake);
-            tweener.ease = Ease.Linear;
-            return DOTween.Register(tweener);
+            return DOTween.Play(shake);
         }
     }
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T tween, Ease ease) where T : Tween
-        {
-            tween.ease = ease;
-            return tween;
-        }
+        /// <summary>Every ease plays linearly here.</summary>
+        public static T SetEase<T>(this T tween, Ease ease) where T : Tween { return tween; }
 
-        public static T SetLoops<T>(this T tween, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+        public static T SetLoops<T>(this T tween, int loops, LoopType loopType) where T : Tween
         {
             tween.loops = loops;
             tween.loopType = loopType;

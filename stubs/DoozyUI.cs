@@ -1,8 +1,7 @@
 // Stand-in for DoozyUI (Doozy Entertainment): a plain stand-in with only the members the game calls.
-// Screens are UIElement objects shown and hidden by activating them; notifications are built from
-// plain UI objects (Text, Button).
+// Screens are UIElement objects shown and hidden by activating them; a notification is built from
+// plain UI objects, one Button per answer.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -14,142 +13,65 @@ namespace DoozyUI
         public string elementName;
         public string elementCategory;
 
-        /// <summary>Shown during the first frame, then hidden (after that frame's Updates).</summary>
+        /// <summary>Shown during the first frame, then hidden after that frame's Updates.</summary>
         public bool startHidden;
-
-        internal bool startChecked;
 
         void LateUpdate()
         {
-            if (!startChecked)
+            if (startHidden)
             {
-                startChecked = true;
-                if (startHidden)
-                {
-                    gameObject.SetActive(false);
-                }
+                startHidden = false;
+                gameObject.SetActive(false);
             }
         }
     }
 
     public class UINotification : MonoBehaviour
     {
-        public Text title;
-        public Text message;
-
-        /// <summary>Seconds (unscaled) until it closes by itself; 0 or less keeps it open.</summary>
-        public float lifetime = -1f;
-
-        internal UnityAction hideCallback;
-        bool closed;
-
-        void Update()
-        {
-            if (lifetime > 0f)
-            {
-                lifetime -= Time.unscaledDeltaTime;
-                if (lifetime <= 0f)
-                {
-                    Close();
-                }
-            }
-        }
-
-        public void Close()
-        {
-            if (closed)
-            {
-                return;
-            }
-            closed = true;
-            UnityEngine.Object.Destroy(gameObject);
-            if (hideCallback != null)
-            {
-                hideCallback();
-            }
-        }
     }
 
     public static class UIManager
     {
-        /// <summary>
-        /// Deactivates the category's other active elements first, then activates the named one.
-        /// </summary>
-        public static void ShowUiElementAndHideAllTheOthers(string elementName, string elementCategory,
-            bool instantAction = false, bool hideOthersInstantly = false)
+        /// <summary>Hides the category's other elements first, then shows the named one.</summary>
+        public static void ShowUiElementAndHideAllTheOthers(string elementName, string elementCategory, bool instantAction = false, bool disableWhenHidden = false)
         {
             UIElement[] elements = UnityEngine.Object.FindObjectsOfType<UIElement>(true);
-            List<UIElement> shown = new List<UIElement>();
             foreach (UIElement element in elements)
-            {
-                if (element.elementCategory != elementCategory)
-                {
-                    continue;
-                }
-                element.startChecked = true; // shown or hidden by the manager from now on
-                if (element.elementName == elementName)
-                {
-                    shown.Add(element);
-                }
-                else if (element.gameObject.activeSelf)
-                {
+                if (element.elementCategory == elementCategory)
+                    element.startHidden = false;
+            foreach (UIElement element in elements)
+                if (element.elementCategory == elementCategory && element.elementName != elementName)
                     element.gameObject.SetActive(false);
-                }
-            }
-            foreach (UIElement element in shown)
-            {
-                element.gameObject.SetActive(true);
-            }
-            Console.WriteLine(shown.Count > 0 ? "[ui] show " + elementName : "[ui] show " + elementName + " (no such element)");
+            Console.WriteLine("[ui] show " + elementName);
+            foreach (UIElement element in elements)
+                if (element.elementCategory == elementCategory && element.elementName == elementName)
+                    element.gameObject.SetActive(true);
         }
 
-        public static UINotification ShowNotification(string prefabName, float lifetime, bool addToNotificationQueue,
-            string title, string message, Sprite icon, string[] buttonNames, string[] buttonTexts,
-            UnityAction[] buttonCallback, UnityAction hideCallback = null)
+        /// <summary>A notification under the canvas with a Button per name; a button runs its
+        /// callback, then closes the notification.</summary>
+        public static void ShowNotification(string prefabName, float lifetime, bool addToNotificationQueue, string title, string message,
+            Sprite icon, string[] buttonNames, string[] buttonTexts, UnityAction[] buttonCallback, UnityAction hideCallback)
         {
-            GameObject root = new GameObject(prefabName);
+            GameObject notification = new GameObject(prefabName);
             Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
             if (canvas)
+                notification.transform.SetParent(canvas.transform, false);
+            notification.AddComponent<UINotification>();
+            notification.AddComponent<Text>().text = title + ": " + message;
+            for (int i = 0; i < buttonNames.Length; i++)
             {
-                root.transform.SetParent(canvas.transform, false);
-            }
-            UINotification notification = root.AddComponent<UINotification>();
-            notification.lifetime = lifetime;
-            notification.hideCallback = hideCallback;
-            notification.title = AddText(root.transform, "Title", title);
-            notification.message = AddText(root.transform, "Message", message);
-
-            List<string> names = new List<string>();
-            int count = buttonNames != null ? buttonNames.Length : 0;
-            for (int i = 0; i < count; i++)
-            {
-                GameObject buttonObject = new GameObject(buttonNames[i]);
-                buttonObject.transform.SetParent(root.transform, false);
-                Button button = buttonObject.AddComponent<Button>();
-                UnityAction callback = buttonCallback != null && i < buttonCallback.Length ? buttonCallback[i] : null;
+                Button button = new GameObject(buttonNames[i]).AddComponent<Button>();
+                button.transform.SetParent(notification.transform, false);
+                button.gameObject.AddComponent<Text>().text = buttonTexts[i];
+                UnityAction callback = buttonCallback[i];
                 button.onClick.AddListener(() =>
                 {
-                    if (callback != null)
-                    {
-                        callback();
-                    }
-                    notification.Close();
+                    callback();
+                    UnityEngine.Object.Destroy(notification);
                 });
-                string label = buttonTexts != null && i < buttonTexts.Length ? buttonTexts[i] : buttonNames[i];
-                AddText(buttonObject.transform, "Text", label);
-                names.Add(buttonNames[i]);
             }
-            Console.WriteLine("[ui] notification " + title + ": " + message + " [" + string.Join(", ", names) + "]");
-            return notification;
-        }
-
-        static Text AddText(Transform parent, string name, string value)
-        {
-            GameObject textObject = new GameObject(name);
-            textObject.transform.SetParent(parent, false);
-            Text text = textObject.AddComponent<Text>();
-            text.text = value;
-            return text;
+            Console.WriteLine("[ui] notification " + title + ": " + message + " [" + string.Join(", ", buttonTexts) + "]");
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for FingerGestures (William Ravaine): a plain stand-in with only the members the game
-// calls. One finger, read from Input.GetMouseButton(0) / Input.mousePosition once per frame.
-using System;
+// calls. One finger, read once a frame from Input.GetMouseButton(0) and Input.mousePosition, which
+// the host sets.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,137 +8,73 @@ public class FingerGestures : MonoBehaviour
 {
     public class Finger
     {
-        internal int pressId;
-
         public Vector2 Position { get; internal set; }
-        public Vector2 PreviousPosition { get; internal set; }
         public Vector2 StartPosition { get; internal set; }
-        public float StarTime { get; internal set; }
-        public bool IsDown { get; internal set; }
+        public float StartTime { get; internal set; }
 
         /// <summary>True in a frame where the position differs from the previous frame's.</summary>
         public bool IsMoving { get; internal set; }
     }
 
-    static readonly Finger finger = new Finger();
     static readonly List<Finger> touches = new List<Finger>();
-    static int lastFrame = -1;
-    static int pressCount;
+    static int readFrame = -1;
 
-    /// <summary>The fingers now down (this frame's input, whoever reads first).</summary>
-    public static IReadOnlyList<Finger> Touches
+    /// <summary>The fingers down this frame.</summary>
+    public static List<Finger> Touches
     {
         get
         {
-            Refresh();
+            if (readFrame != Time.frameCount)
+                Read();
             return touches;
         }
     }
 
-    void Update()
+    static void Read()
     {
-        Refresh();
-    }
-
-    void OnDestroy()
-    {
-        touches.Clear();
-        finger.IsDown = false;
-        finger.IsMoving = false;
-        lastFrame = -1;
-    }
-
-    static void Refresh()
-    {
-        if (lastFrame == Time.frameCount)
-        {
-            return;
-        }
-        lastFrame = Time.frameCount;
-        bool down = Input.GetMouseButton(0);
+        readFrame = Time.frameCount;
         Vector2 position = Input.mousePosition;
-        if (down && !finger.IsDown)
-        {
-            finger.IsDown = true;
-            finger.pressId = ++pressCount;
-            finger.StartPosition = position;
-            finger.PreviousPosition = position;
-            finger.Position = position;
-            finger.StarTime = Time.time;
-            finger.IsMoving = false;
-            touches.Add(finger);
-        }
-        else if (down)
-        {
-            finger.PreviousPosition = finger.Position;
-            finger.Position = position;
-            finger.IsMoving = position.x != finger.PreviousPosition.x || position.y != finger.PreviousPosition.y;
-        }
-        else if (finger.IsDown)
-        {
-            finger.IsDown = false;
-            finger.IsMoving = false;
+        if (!Input.GetMouseButton(0))
             touches.Clear();
+        else if (touches.Count == 0)
+            touches.Add(new Finger { Position = position, StartPosition = position, StartTime = Time.time });
+        else
+        {
+            touches[0].IsMoving = touches[0].Position != position;
+            touches[0].Position = position;
         }
     }
 }
 
 public class LongPressGesture
 {
-    public Vector2 StartPosition { get; internal set; }
     public Vector2 Position { get; internal set; }
-    public float ElapsedTime { get; internal set; }
+    public Vector2 StartPosition { get; internal set; }
 }
 
-/// <summary>
-/// Sends OnLongPress(LongPressGesture) to its own GameObject once per press, when the finger has
-/// stayed within MoveTolerance of where it went down for Duration seconds.
-/// </summary>
+/// <summary>Sends OnLongPress(LongPressGesture) to its object once a press, when the finger has
+/// stayed within MoveTolerance pixels of where it went down for Duration seconds.</summary>
 public class LongPressRecognizer : MonoBehaviour
 {
-    public float Duration = 1f;
+    public float Duration = 1;
+    public float MoveTolerance = 10;
 
-    /// <summary>Pixels the finger may wander from where it went down.</summary>
-    public float MoveTolerance = 10f;
-
-    public string EventMessageName = "OnLongPress";
-
-    int trackedPress;
-    bool done;
+    FingerGestures.Finger recognized;
 
     void Update()
     {
-        IReadOnlyList<FingerGestures.Finger> touches = FingerGestures.Touches;
-        if (touches.Count == 0)
+        if (FingerGestures.Touches.Count == 0)
+            return;
+        FingerGestures.Finger finger = FingerGestures.Touches[0];
+        if (finger == recognized || (finger.Position - finger.StartPosition).magnitude > MoveTolerance)
         {
+            recognized = finger;
             return;
         }
-        FingerGestures.Finger finger = touches[0];
-        if (finger.pressId != trackedPress)
+        if (Time.time - finger.StartTime >= Duration - 1e-4f)
         {
-            trackedPress = finger.pressId;
-            done = false;
-        }
-        if (done)
-        {
-            return;
-        }
-        if ((finger.Position - finger.StartPosition).magnitude > MoveTolerance)
-        {
-            done = true; // moved too far: this press is no long press
-            return;
-        }
-        float elapsed = Time.time - finger.StarTime;
-        if (elapsed + 0.0001f >= Duration) // the epsilon absorbs frame-time rounding
-        {
-            done = true;
-            LongPressGesture gesture = new LongPressGesture
-            {
-                StartPosition = finger.StartPosition,
-                Position = finger.Position,
-                ElapsedTime = elapsed
-            };
-            gameObject.SendMessage(EventMessageName, gesture, SendMessageOptions.DontRequireReceiver);
+            recognized = finger;
+            gameObject.SendMessage("OnLongPress", new LongPressGesture { Position = finger.Position, StartPosition = finger.StartPosition }, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -10,22 +10,14 @@ namespace UTNotifications
     public class ReceivedNotification
     {
         public readonly int id;
-        public readonly string title;
-        public readonly string text;
 
-        public ReceivedNotification(int id, string title = "", string text = "")
-        {
-            this.id = id;
-            this.title = title;
-            this.text = text;
-        }
+        public ReceivedNotification(int id) { this.id = id; }
     }
 
+    /// <summary>No push provider is set up here.</summary>
     public class Settings
     {
-        static Settings instance;
-
-        public static Settings Instance => instance ?? (instance = new Settings());
+        public static readonly Settings Instance = new Settings();
 
         public bool PushNotificationsEnabledFirebase;
         public bool PushNotificationsEnabledAmazon;
@@ -35,19 +27,13 @@ namespace UTNotifications
     {
         static Manager instance;
 
-        /// <summary>The manager, created on a new GameObject when missing or destroyed.</summary>
+        /// <summary>The manager, made on a new object when there is none.</summary>
         public static Manager Instance
         {
             get
             {
                 if (!instance)
-                {
-                    instance = FindObjectOfType<Manager>();
-                    if (!instance)
-                    {
-                        instance = new GameObject("UTNotifications Manager").AddComponent<Manager>();
-                    }
-                }
+                    instance = new GameObject("UTNotifications Manager").AddComponent<Manager>();
                 return instance;
             }
         }
@@ -63,9 +49,7 @@ namespace UTNotifications
             {
                 Initialized = true;
                 if (OnInitialized != null)
-                {
                     OnInitialized();
-                }
             }
         }
 
@@ -74,9 +58,7 @@ namespace UTNotifications
         {
             Console.WriteLine("[notifications] clicked " + id);
             if (OnNotificationClicked != null)
-            {
                 OnNotificationClicked(new ReceivedNotification(id));
-            }
         }
     }
 
@@ -85,11 +67,9 @@ namespace UTNotifications
         /// <summary>The transform's path from its root, e.g. "Canvas/Notifications/Field".</summary>
         public static string UniqueName(Transform transform)
         {
-            List<string> names = new List<string>();
-            for (Transform current = transform; current != null; current = current.parent)
-            {
-                names.Insert(0, current.gameObject.name);
-            }
+            var names = new List<string>();
+            for (Transform t = transform; t != null; t = t.parent)
+                names.Insert(0, t.gameObject.name);
             return string.Join("/", names);
         }
     }

@@ -37,8 +37,8 @@ namespace UnityEngine
         /// <summary>A clean engine: no objects, scenes, resources or input; time and preferences anew.</summary>
         public static void Reset()
         {
-            foreach (GameObject g in objects)
-                g.destroyed = true;
+            foreach (Object o in objects.SelectMany(g => g.components).Cast<Object>().Concat(objects))
+                o.destroyed = true;
             objects.Clear();
             coroutines.Clear();
             pendingDestroys.Clear();
@@ -137,7 +137,7 @@ namespace UnityEngine
             return true;
         }
 
-        static void LogException(Exception e)
+        public static void LogException(Exception e)
         {
             Errors.Add(e.ToString());
             Console.Error.WriteLine("[error] " + e);
