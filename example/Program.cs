@@ -99,16 +99,18 @@ public static class Program
         return g;
     }
 
-    /// <summary>Raycast filters on the target and what lies over it are asked first; a valid one takes the click.</summary>
+    /// <summary>A button or toggle by name or label. Raycast filters on it and on what lies over it are
+    /// asked first; a valid one takes the click.</summary>
     static void Click(string name)
     {
-        GameObject target = Host.Objects.LastOrDefault(o => o.activeInHierarchy && o.name == name && (o.GetComponent<Button>() || o.GetComponent<Toggle>()));
+        GameObject target = Host.Objects.LastOrDefault(o => o.activeInHierarchy && (o.GetComponent<Button>() || o.GetComponent<Toggle>())
+            && (o.name == name || (o.GetComponentInChildren<Text>() && o.GetComponentInChildren<Text>().text == name)));
         if (!target)
         {
             Console.WriteLine("[host] nothing to click named " + name);
             return;
         }
-        Vector2 point = Camera.main ? (Vector2)Camera.main.transform.position : Vector2.zero;
+        Vector2 point = new Vector2(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2);
         foreach (ICanvasRaycastFilter filter in target.GetComponentsInChildren<ICanvasRaycastFilter>())
             if (filter.IsRaycastLocationValid(point, Camera.main))
             {
