@@ -383,9 +383,10 @@ public static class Scenes
         overlay.AddComponent<Image>();
         overlay.AddComponent<GraphicIgnoreRaycast>();
 
-        GameObject item = Host.MakePrefab(Obj("PopupItem"));
+        GameObject item = Obj("PopupItem");
         Button itemButton = Obj("ItemButton", item.transform).AddComponent<Button>();
         Obj("Label", itemButton.transform).AddComponent<Text>();
+        Host.MakePrefab(item);
         GameObject popup = Host.MakePrefab(Obj("Popup"));
         popup.AddComponent<UTNotifications.Popup>().ItemPrefab = item;
         MoreButton more = Button("More", panel, null).gameObject.AddComponent<MoreButton>();

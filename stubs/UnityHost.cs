@@ -492,7 +492,6 @@ namespace UnityEngine
             {
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.gameObject = g;
-                copy.name = c.name;
                 g.components.Add(copy);
                 map[c] = copy;
             }
