@@ -321,6 +321,7 @@ public static class Scenes
         win.gemsWon = Tmp<TextMeshProUGUI>("TimePoints", winScreen.transform).gameObject;
         win.scoreWon = Tmp<TextMeshProUGUI>("Score", winScreen.transform).gameObject;
         win.allClearedText = Obj("AllCleared", winScreen.transform);
+        win.allClearedText.SetActive(false);
         win.levelLabel = Tmp<TextMeshProUGUI>("LevelLabel", winScreen.transform);
         win.worldLabel = Tmp<TextMeshProUGUI>("WorldLabel", winScreen.transform);
         winScreen.gameObject.AddComponent<Button>().onClick.AddListener(win.OnTap);
