@@ -112,7 +112,6 @@ namespace UnityEngine
         }
 
         public void SetPositions(Vector3[] positions) { Array.Copy(positions, points, Math.Min(positions.Length, points.Length)); }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public class Sprite : Object

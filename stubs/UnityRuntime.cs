@@ -19,7 +19,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float time { get { return (float)timeAsDouble; } }
-        public static float unscaledTime { get { return (float)unscaledTimeAsDouble; } }
         public static double timeAsDouble { get; private set; }
         public static double unscaledTimeAsDouble { get; private set; }
         public static int frameCount { get; private set; }
@@ -94,7 +93,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteAll() { values.Clear(); }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
@@ -181,7 +179,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) { return Host.LoadResource(path); }
-        public static T Load<T>(string path) where T : Object { return Host.LoadResource(path) as T; }
     }
 
     public sealed class AsyncOperation : YieldInstruction
