@@ -1,5 +1,5 @@
 // The start: loads the main scene as Unity would, then plays the game from typed commands, one a
-// line on standard input. Each command but look and quit is followed by one frame.
+// line on standard input. Each command but wait and look is followed by one frame.
 using System;
 using System.Globalization;
 using System.Linq;
