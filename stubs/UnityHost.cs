@@ -400,7 +400,8 @@ namespace UnityEngine
         // ---- scenes ----
 
         /// <summary>Runs a registered scene builder with the lifecycle held back, then wakes its
-        /// objects in creation order, as Unity loads a scene.</summary>
+        /// objects in creation order, as Unity loads a scene. Scenes are only ever added: the host
+        /// loads the first one and the game loads levels additively.</summary>
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Additive)
         {
             Action builder;
@@ -409,9 +410,6 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded: it is not registered");
                 return;
             }
-            if (mode == LoadSceneMode.Single)
-                foreach (string loaded in loadedScenes.ToList())
-                    UnloadNow(loaded);
             int first = objects.Count;
             loadingScene = name;
             suspended++;
@@ -443,12 +441,6 @@ namespace UnityEngine
             foreach (GameObject g in objects.Where(g => g.scene == name && g.transform.parent == null).ToList())
                 Destroy(g, 0);
             pendingUnloads.Add(name);
-        }
-
-        static void UnloadNow(string name)
-        {
-            RequestUnload(name);
-            EndOfFrame();
         }
 
         // ---- Instantiate ----
