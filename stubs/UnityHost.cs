@@ -57,7 +57,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Physics.gravity = new Vector3(0, -9.81f, 0);
-            PlayerPrefs.Load();
+            PlayerPrefs.loaded = false;
         }
 
         public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }

@@ -80,6 +80,18 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        /// <summary>The file is read on the first use in a process, and again after Host.Reset.</summary>
+        internal static bool loaded;
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (!loaded)
+                    Load();
+                return values;
+            }
+        }
 
         static string Path
         {
@@ -92,25 +104,25 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-        public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static void SetString(string key, string value) { values[key] = value; }
+        public static void SetInt(string key, int value) { Values[key] = value; }
+        public static void SetFloat(string key, float value) { Values[key] = value; }
+        public static void SetString(string key, string value) { Values[key] = value; }
 
         static T Get<T>(string key, T defaultValue)
         {
             object v;
-            return values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
+            return Values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
         }
 
         public static void Save()
         {
             var text = new StringBuilder();
-            foreach (var pair in values)
+            foreach (var pair in Values)
             {
                 string type = pair.Value is int ? "int" : pair.Value is float ? "float" : "string";
                 string value = Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
@@ -122,8 +134,9 @@ namespace UnityEngine
             File.WriteAllText(Path, text.ToString());
         }
 
-        internal static void Load()
+        static void Load()
         {
+            loaded = true;
             values.Clear();
             if (!File.Exists(Path))
                 return;
