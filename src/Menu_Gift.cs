@@ -106,8 +106,7 @@ public class Menu_Gift : MonoBehaviour
 
         if (gameItem.name == "Unlock Level")
         {
-            // The upper bound is exclusive, so the last level in the array is never chosen.
-            int l = Random.Range(0, levels.arrayLevels.Length - 1);
+            int l = Random.Range(0, levels.arrayLevels.Length);
 
             string lvlSTring = levels.arrayLevels[l];
             System.Text.RegularExpressions.MatchCollection mc = System.Text.RegularExpressions.Regex.Matches(lvlSTring, "[0-9]+");
@@ -132,8 +131,6 @@ public class Menu_Gift : MonoBehaviour
 
     System.Collections.IEnumerator SequenceWinGift()
     {
-        // isInTransition is never reset in this class, so later Claim calls do nothing until
-        // something outside clears it.
         isInTransition = true;
 
         audioSource.clip = openBox;
@@ -161,6 +158,7 @@ public class Menu_Gift : MonoBehaviour
         PlayerPrefs.SetFloat("TimeLeftToGIFT", TimeToGetGift);
         PlayerPrefs.Save();
         DoozyUI.UIManager.ShowUiElementAndHideAllTheOthers("Init Wait For Play", "Main", false, false);
+        isInTransition = false;
     }
 
     public void OnNotificationClicked(ReceivedNotification notification)

@@ -251,6 +251,8 @@ public class JobTests : GameTest
         Assert.Equal(86400f, PlayerPrefs.GetFloat("TimeLeftToGIFT"));
         Assert.True(PlayerPrefs.HasKey("sysString"));
         Assert.True(!InventoryManager.Instance.IsInventoryEmpty() || Find<Menu_Levels>().arrayLevels.Any(l => PlayerPrefs.GetInt(l) == 3));
+        Run("notify 1", "wait 0.1", "click Claim", "wait 4");
+        Assert.Equal(2, Printed.Split("[analytics] tpx_gift_").Length - 1);
     }
 
     [Fact]
