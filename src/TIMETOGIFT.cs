@@ -26,7 +26,7 @@ public class TimeToGIFT : MonoBehaviour
 
         currentDate = System.DateTime.Now;
 
-        // With no saved exit time, the elapsed span is zero and the countdown restarts at a full
+        // With no saved time, the elapsed span is zero and the countdown restarts at a full
         // day.
         if (!PlayerPrefs.HasKey("sysString"))
         {
@@ -47,9 +47,11 @@ public class TimeToGIFT : MonoBehaviour
         print("Difference: " + ts);
 
         // Deducts real time since the saved exit, e.g. 3600 left and closed two hours ago gives
-        // -3600, so the gift is ready.
+        // -3600, so the gift is ready. The time left is saved with the time it was saved at, so a
+        // later enable deducts only what has passed since.
         timeLeft -= ts.TotalSeconds;
         PlayerPrefs.SetFloat("TimeLeftToGIFT", (float)timeLeft);
+        PlayerPrefs.SetString("sysString", currentDate.ToBinary().ToString());
         PlayerPrefs.Save();
 
         if(timeLeft <= 0)
@@ -72,9 +74,10 @@ public class TimeToGIFT : MonoBehaviour
 
     void OnDisable()
     {
-        // The exit timestamp is written only while the game is closing.
+        // The time left and the exit timestamp are written only while the game is closing.
         if (ExitManager.isInExitRequest) // Make sure the game is closing 
         {
+            PlayerPrefs.SetFloat("TimeLeftToGIFT", (float)timeLeft);
             PlayerPrefs.SetString("sysString", System.DateTime.Now.ToBinary().ToString());
             PlayerPrefs.Save();
         }

@@ -258,12 +258,13 @@ public class JobTests : GameTest
     [Fact]
     public void Exit_SaysGoodbyeAndQuitsSavingTheTime()
     {
-        Run("wait 0.1", "click Exit", "wait 0.1");
+        Run("wait 0.1", "click Exit", "wait 5");
         Assert.Equal("Goodbye GIFT caption", Get<TextMeshProUGUI>("Caption").text);
         Run("click Continue");
         Assert.True(Host.Quitted);
         NewRun();
         Assert.True(PlayerPrefs.HasKey("sysString"));
+        Assert.InRange(PlayerPrefs.GetFloat("TimeLeftToGIFT"), 86394, 86396);
     }
 
     [Fact]

@@ -106,7 +106,7 @@ public class RuleTests : GameTest
         PlayerPrefs.Save();
         NewRun();
         Run("wait 0.1");
-        Assert.InRange(PlayerPrefs.GetFloat("TimeLeftToGIFT"), -10801, -3599);
+        Assert.InRange(PlayerPrefs.GetFloat("TimeLeftToGIFT"), -3610, -3599);
         Assert.True(Obj("Gift").activeSelf);
         Assert.Equal("00:00:00", Get<TextMeshProUGUI>("Timer").text);
     }
