@@ -43,7 +43,8 @@ public class GameManager : BaseKustomFSM
 
     void OnDisable()
     {
-        
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+        SceneManager.sceneUnloaded -= OnSceneUnloaded;
     }
     // Start is called before the first frame update
     void Start()
@@ -111,13 +112,12 @@ public class GameManager : BaseKustomFSM
             while (!asyncUnload.isDone)
             {
                 yield return null;
-
-                    lastSceneLoaded = sceneLoad;
-
-                    // This runs inside the wait loop, so the load repeats on every frame until the
-                    // unload finishes.
-                    SceneManager.LoadScene(sceneLoad, LoadSceneMode.Additive);
             }
+
+            lastSceneLoaded = sceneLoad;
+
+            // This runs once the unload has finished.
+            SceneManager.LoadScene(sceneLoad, LoadSceneMode.Additive);
         }
         else
         {
@@ -139,14 +139,14 @@ public class GameManager : BaseKustomFSM
         while (!asyncUnload.isDone)
         {
             yield return 0;
-
-            lastSceneLoaded = sceneLoad;
-            SceneManager.LoadScene(sceneLoad, LoadSceneMode.Additive);
-
-            yield return 0;
-
-            SendEvent("Continue");
         }
+
+        lastSceneLoaded = sceneLoad;
+        SceneManager.LoadScene(sceneLoad, LoadSceneMode.Additive);
+
+        yield return 0;
+
+        SendEvent("Continue");
     }
 
 
