@@ -69,6 +69,13 @@ public class Menu_Win : MonoBehaviour
             gemsWon.transform.localScale = Vector3.one;
             scoreWon.transform.localScale = Vector3.one;
 
+            // A tap in the first second stops the sequence before it shows the panel.
+            if (!panel.activeSelf)
+            {
+                panel.SetActive(true);
+                panel.transform.localScale = Vector3.one;
+            }
+
             scoreWon.SetActive(true);
 
             int currentLelvelScoreToWin = PlayerPrefs.GetInt("CurrentLevelScoreToWin", 0);
@@ -203,10 +210,9 @@ public class Menu_Win : MonoBehaviour
    
     void OnDisable()
     {
-        TappxManagerUnity.instance.hide();
-        // This passes a new enumerator, not the running one in co, so it does not stop the running
-        // sequence.
-        StopCoroutine(SequenceWin());
+        if (TappxManagerUnity.instance)
+            TappxManagerUnity.instance.hide();
+        StopCoroutine(co);
     }
 
     /// <summary>
@@ -256,14 +262,16 @@ public class Menu_Win : MonoBehaviour
     */
     bool CheckAllLevelsCleared()
     {
-        // Counts a level as cleared when its state is 1 (unlocked) or 2 (passed).
+        // Counts a level as cleared when its state is 2 (passed), or when it is the current level,
+        // which is being won and is marked passed only on Continue.
         int successCounter = 0;
+        string currentLevel = menuLevels.arrayLevels[PlayerPrefs.GetInt("CurrentLevelIndex", 1) - 1];
 
         foreach (var item in menuLevels.arrayLevels)
         {
             int result = PlayerPrefs.GetInt(item);
             
-            if (result == 2 || result == 1)
+            if (result == 2 || item == currentLevel)
             successCounter++;
         }
         
@@ -373,6 +381,8 @@ public class Menu_Win : MonoBehaviour
         // one.
         levelScoreWon.transform.localScale = Vector3.zero;
         gemsWon.transform.localScale = Vector3.zero;
+        // Ends the previous win's pulse before this one starts its own.
+        panel.transform.DOKill();
         panel.transform.localScale = Vector3.zero;
 
         yield return new WaitForSeconds(1f);
@@ -384,8 +394,7 @@ public class Menu_Win : MonoBehaviour
 
         zoomSequence.AppendCallback(() =>
         {
-            // An endless yoyo pulse, started after the elastic zoom ends. Nothing shown here kills
-            // it.
+            // An endless yoyo pulse, started after the elastic zoom ends. The next win kills it.
             panel.transform.DOScale(1.1f, 1).SetLoops(-1, LoopType.Yoyo);
         });
 

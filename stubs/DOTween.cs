@@ -25,7 +25,7 @@ namespace DG.Tweening
     /// <summary>Tweens one Vector3 of a Transform from its value at the first step to the end value.</summary>
     public class Tweener : Tween
     {
-        readonly Transform target;
+        internal readonly Transform target;
         readonly Func<Transform, Vector3> get;
         readonly Action<Transform, Vector3> set;
         readonly Vector3 end;
@@ -159,6 +159,12 @@ namespace DG.Tweening
                 return start + new Vector3(UnityEngine.Random.Range(-amount, amount), UnityEngine.Random.Range(-amount, amount), UnityEngine.Random.Range(-amount, amount));
             };
             return DOTween.Play(shake);
+        }
+
+        /// <summary>Stops the tweens playing on this transform; returns how many.</summary>
+        public static int DOKill(this Component target)
+        {
+            return DOTween.running.RemoveAll(t => t is Tweener && ((Tweener)t).target == target.transform);
         }
     }
 

@@ -149,6 +149,14 @@ public class JobTests : GameTest
         Assert.Contains("[scene] loaded World1Level2", Printed);
         Assert.True(Game.IsState("Play Game"));
         Assert.True(Obj("Playing").activeSelf);
+        // A second win in the run: the first win's pulse is gone, and a tap before the panel shows
+        // still shows it.
+        Transform panel = Find<Menu_Win>().panel.transform;
+        Run("wait 1", "contact Ball Goal", "wait 0.5");
+        Assert.Equal(Vector3.zero, panel.localScale);
+        Run("click Win");
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal(Vector3.one, panel.localScale);
     }
 
     [Fact]

@@ -76,7 +76,7 @@ public class RuleTests : GameTest
     public void Win_CelebratesAllLevelsClearedOnlyTheFirstTime()
     {
         foreach (string level in Find<Menu_Levels>().arrayLevels)
-            PlayerPrefs.SetInt(level, 1);
+            PlayerPrefs.SetInt(level, level == "World1Level1" ? 1 : 2);
         Run("wait 0.1", "click Play", "contact Ball Goal", "wait 0.1");
         Assert.True(Find<Menu_Win>().allClearedText.activeSelf);
         Assert.Equal(21, PlayerPrefs.GetInt("LevelNumberCleared"));
