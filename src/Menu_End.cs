@@ -54,9 +54,7 @@ public class Menu_End : MonoBehaviour
 
     private void OnDisable()
     {
-        // A new enumerator is passed here, so this does not stop the one started in
-        // ShowRewardedVideo.
-        StopCoroutine(EndSequence());
+        StopAllCoroutines();
     }
 
     // Update is called once per frame

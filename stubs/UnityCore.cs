@@ -198,6 +198,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(c => c == routine); }
         public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(c => c.owner == this && c.root == routine); }
+        public void StopAllCoroutines() { Host.StopCoroutines(c => c.owner == this); }
 
         public static void print(object message) { Debug.Log(message); }
     }
