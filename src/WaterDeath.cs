@@ -112,7 +112,7 @@ public class WaterDeath : BaseKustomFSM
 
     private void OnTriggerEnter(Collider other) {
       // Contact kills only while the FSM is in "Up".
-      if (other.CompareTag("Ball") && IsState("Up")) {
+      if (other.CompareTag("Ball") && IsState("Up") && ball) {
         ball.SendEvent("Die");
       }
     }
