@@ -21,7 +21,7 @@ public class TriggerCelebrationFloor : MonoBehaviour
     /// </summary>
     void OnTriggerStay2D(Collider2D other)
     {
-        Rigidbody2D rb = other.gameObject.GetComponent<Rigidbody2D>();
+        Rigidbody2D rb = other.attachedRigidbody;
         Vector2 direction = new Vector2(UnityEngine.Random.RandomRange(-0.5f, 0.5f), 1f);
         rb.AddForce(direction * UnityEngine.Random.Range(350f, 450f), ForceMode2D.Impulse);
         rb.AddTorque(UnityEngine.Random.Range(-100,100));

@@ -127,6 +127,8 @@ namespace UnityEngine
     public class Collider2D : Component
     {
         public bool isTrigger;
+        /// <summary>The body on this object or the nearest parent.</summary>
+        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
     }
 
     public class BoxCollider2D : Collider2D
