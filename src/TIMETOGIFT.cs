@@ -46,7 +46,7 @@ public class TimeToGIFT : MonoBehaviour
 
         print("Difference: " + ts);
 
-        // Deducts real time since the saved exit, e.g. 3600 left and closed two hours ago gives
+        // Deducts real time since the last save, e.g. 3600 left and saved two hours ago gives
         // -3600, so the gift is ready. The time left is saved with the time it was saved at, so a
         // later enable deducts only what has passed since.
         timeLeft -= ts.TotalSeconds;
