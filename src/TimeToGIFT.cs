@@ -10,7 +10,7 @@ public class TimeToGIFT : MonoBehaviour
 
     public bool canBeOpened { get; set; }
 
-    public double timeLeft = 86400;
+    public double timeLeft = Menu_Gift.TimeToGetGift;
     DateTime currentDate;
     DateTime oldDate;
 
@@ -22,7 +22,7 @@ public class TimeToGIFT : MonoBehaviour
     {
         // Stored as a float, so fractions below float precision are lost; 86400 seconds is one
         // full day.
-        timeLeft = PlayerPrefs.GetFloat("TimeLeftToGIFT", 86400);
+        timeLeft = PlayerPrefs.GetFloat("TimeLeftToGIFT", Menu_Gift.TimeToGetGift);
 
         currentDate = System.DateTime.Now;
 
@@ -30,9 +30,8 @@ public class TimeToGIFT : MonoBehaviour
         // day.
         if (!PlayerPrefs.HasKey("sysString"))
         {
-            System.DateTime  nowTime = System.DateTime.Now;
-            oldDate = nowTime;
-            timeLeft = 86400;
+            oldDate = System.DateTime.Now;
+            timeLeft = Menu_Gift.TimeToGetGift;
         }
         else
         {
