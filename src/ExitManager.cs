@@ -35,7 +35,7 @@ public class ExitManager : MonoBehaviour
         FirebaseAnalytics.LogEvent("tpx_rating_negative", "level", PlayerPrefs.GetInt("CurrentLevelIndex", 1));
         if (FB.IsInitialized)
 		{
-			FB.LogAppEvent("tpx_rating_negative", (float)(PlayerPrefs.GetInt("CurrentLevelIndex", 1)));
+			FB.LogAppEvent("tpx_rating_negative", PlayerPrefs.GetInt("CurrentLevelIndex", 1));
 		}
         RateUsManager.SendEmail();
 
@@ -47,7 +47,7 @@ public class ExitManager : MonoBehaviour
         FirebaseAnalytics.LogEvent("tpx_rating_positive", "level", PlayerPrefs.GetInt("CurrentLevelIndex", 1));
         if (FB.IsInitialized)
 		{
-			FB.LogAppEvent("tpx_rating_positive", (float)(PlayerPrefs.GetInt("CurrentLevelIndex", 1)));
+			FB.LogAppEvent("tpx_rating_positive", PlayerPrefs.GetInt("CurrentLevelIndex", 1));
 		}
         RateUsManager.OpenRateUsURL();
         

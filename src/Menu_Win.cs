@@ -150,7 +150,7 @@ public class Menu_Win : MonoBehaviour
             FirebaseAnalytics.LogEvent("tpx_rating_dialog_show", "level", CurrentLevelIndex);
             if (FB.IsInitialized)
             {
-                FB.LogAppEvent("tpx_rating_dialog_show", (float)(CurrentLevelIndex));
+                FB.LogAppEvent("tpx_rating_dialog_show", CurrentLevelIndex);
             }
             RateUsManager.ShowRateUs(true);
         }

@@ -13,7 +13,7 @@ public class TouchableManager : Singleton<TouchableManager>
     
     public static TouchableManager Instance
     {
-        get { return (TouchableManager) mInstance; }
+        get { return mInstance; }
         set { mInstance = value; }
     }
 
@@ -54,8 +54,7 @@ public class TouchableManager : Singleton<TouchableManager>
                     state++;
                     break;
                 case STATE_JUMP.AIMING:
-                    bool test = FingerGestures.Touches.Count > 0;
-                    if (test)
+                    if (FingerGestures.Touches.Count > 0)
                     {
                         if (FingerGestures.Touches[0].IsMoving)
                         {
