@@ -78,16 +78,16 @@ public class Menu_Win : MonoBehaviour
 
             scoreWon.SetActive(true);
 
-            int currentLelvelScoreToWin = PlayerPrefs.GetInt("CurrentLevelScoreToWin", 0);
+            int currentLevelScoreToWin = PlayerPrefs.GetInt("CurrentLevelScoreToWin", 0);
             int currentTime = PlayerPrefs.GetInt("PointsConvertedFromTime", 0);
 
-            levelScoreWon.GetComponentInChildren<TextMeshProUGUI>().text = string.Empty + currentLelvelScoreToWin;
+            levelScoreWon.GetComponentInChildren<TextMeshProUGUI>().text = string.Empty + currentLevelScoreToWin;
 
             gemsWon.GetComponentInChildren<TextMeshProUGUI>().text = string.Empty + currentTime;
 
             // The total is level score plus time points, for example 120 + 35 = 155, matching
             // ManageScore and SequenceWin.
-            int sumScored = currentTime + currentLelvelScoreToWin;
+            int sumScored = currentTime + currentLevelScoreToWin;
             scoreWon.GetComponent<TextMeshProUGUI>().text = string.Empty + sumScored;
 
             // fastForward stays true, so this block runs again every frame until the screen is
@@ -122,11 +122,11 @@ public class Menu_Win : MonoBehaviour
         PlayerPrefs.SetInt("tpx_user_total_wins", PlayerPrefs.GetInt("tpx_user_total_wins", 0)+1);
         FirebaseAnalytics.SetUserProperty("tpx_user_total_wins", PlayerPrefs.GetInt("tpx_user_total_wins").ToString());
         // track user cleared level x times
-        int clevelidx = PlayerPrefs.GetInt("CurrentLevelIndex", 1);
+        int currentLevelIndex = PlayerPrefs.GetInt("CurrentLevelIndex", 1);
         // Per-level clear counters are kept only for level indexes 1 to 3.
-        if(clevelidx > 0 && clevelidx < 4)
+        if(currentLevelIndex > 0 && currentLevelIndex < 4)
         {
-            string param = "tpx_user_level_"+ clevelidx +"_cleared";
+            string param = "tpx_user_level_"+ currentLevelIndex +"_cleared";
             PlayerPrefs.SetInt(param, PlayerPrefs.GetInt(param, 0)+1);
             FirebaseAnalytics.SetUserProperty(param, PlayerPrefs.GetInt(param).ToString());
         }        
@@ -140,17 +140,16 @@ public class Menu_Win : MonoBehaviour
 		}
 
         // rate us
-        int CurrentLevelIndex = clevelidx;
         // The rating dialog shows once, on clearing level index 7. The HasKey flag is saved right
         // away so it is never asked again.
-        if(CurrentLevelIndex == 7 && PlayerPrefs.HasKey("AlreadyAskedLiked") == false)
+        if(currentLevelIndex == 7 && PlayerPrefs.HasKey("AlreadyAskedLiked") == false)
         {
             PlayerPrefs.SetInt("AlreadyAskedLiked", 1);
             PlayerPrefs.Save();
-            FirebaseAnalytics.LogEvent("tpx_rating_dialog_show", "level", CurrentLevelIndex);
+            FirebaseAnalytics.LogEvent("tpx_rating_dialog_show", "level", currentLevelIndex);
             if (FB.IsInitialized)
             {
-                FB.LogAppEvent("tpx_rating_dialog_show", CurrentLevelIndex);
+                FB.LogAppEvent("tpx_rating_dialog_show", currentLevelIndex);
             }
             RateUsManager.ShowRateUs(true);
         }
@@ -406,10 +405,10 @@ public class Menu_Win : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
 
-        int currentLelvelScoreToWin = PlayerPrefs.GetInt("CurrentLevelScoreToWin", 0);
+        int currentLevelScoreToWin = PlayerPrefs.GetInt("CurrentLevelScoreToWin", 0);
         // Counts from 0 up to the value inclusive, so it takes at least (value + 1) × 0.01
         // seconds. Large scores make a long count.
-        for (int i = 0; i < currentLelvelScoreToWin + 1; i++)
+        for (int i = 0; i < currentLevelScoreToWin + 1; i++)
         {
             audioSource.clip = counterSound;
             audioSource.Play();
@@ -433,7 +432,7 @@ public class Menu_Win : MonoBehaviour
             yield return new WaitForSeconds(.05f);
         }
 
-        int sumScored = currentTime + currentLelvelScoreToWin;
+        int sumScored = currentTime + currentLevelScoreToWin;
         scoreWon.GetComponent<TextMeshProUGUI>().text = string.Empty + sumScored;
 
         scoreWon.SetActive(true);
