@@ -68,7 +68,7 @@ public class GameManager : BaseKustomFSM
         int worldInd;
         int levelInd;
 
-        GetWorlAndLevel(out worldInd,out levelInd);
+        GetWorldAndLevel(out worldInd,out levelInd);
 
         // Scene names follow the "World{w}Level{l}" pattern built from arrayLevels.
         sceneNameToLoad = "World" + worldInd + "Level" + levelInd;
@@ -85,7 +85,7 @@ public class GameManager : BaseKustomFSM
     /// Reads world and level from the digits in the arrayLevels entry at the 1-based
     /// CurrentLevelIndex.
     /// </summary>
-    public void GetWorlAndLevel(out int world, out int level)
+    public void GetWorldAndLevel(out int world, out int level)
     {
         int CurrentLevelIndex = PlayerPrefs.GetInt("CurrentLevelIndex", 1);
 
@@ -164,9 +164,6 @@ public class GameManager : BaseKustomFSM
 
         PlayerPrefs.SetInt(levelValue, 2);
 
-        bool hasWorld = levelValue.Contains("World");
-        bool hasLevel = levelValue.Contains("Level");
-
         MatchCollection tempMatch = Regex.Matches(levelValue, "[0-9]+");
         int world = Int32.Parse(tempMatch[0].Value);
         level = Int32.Parse(tempMatch[1].Value);
@@ -198,19 +195,17 @@ public class GameManager : BaseKustomFSM
         }
 
         string levelValue = menuLevels.arrayLevels[levelindex];
-        bool hasWorld = levelValue.Contains("World");
-        bool hasLevel = levelValue.Contains("Level");
         MatchCollection tempMatch = Regex.Matches(levelValue, "[0-9]+");
         world = Int32.Parse(tempMatch[0].Value);
         level = Int32.Parse(tempMatch[1].Value);
 
 
-        string PreviousLevelValue = "World" + world + "Level" + level;
+        string nextLevelKey = "World" + world + "Level" + level;
         // Unlocks the next level (state 1) only if it was still locked, so a passed level is never
         // downgraded.
-        if (PlayerPrefs.GetInt(PreviousLevelValue) == 0)
+        if (PlayerPrefs.GetInt(nextLevelKey) == 0)
         {
-            PlayerPrefs.SetInt(PreviousLevelValue, 1);
+            PlayerPrefs.SetInt(nextLevelKey, 1);
         }
 
 

@@ -222,7 +222,7 @@ public class Menu_Win : MonoBehaviour
     {
         int worldInd;
         int levelInd;
-        gameManager.GetWorlAndLevel(out worldInd, out levelInd);
+        gameManager.GetWorldAndLevel(out worldInd, out levelInd);
 
         // The key has the form "World{w}Level{l}Score". For it to be found by the loop below,
         // arrayLevels entries must use the same "World{w}Level{l}" names.

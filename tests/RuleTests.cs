@@ -40,7 +40,7 @@ public class RuleTests : GameTest
     {
         PlayerPrefs.SetInt("CurrentLevelIndex", 10);
         int world, level;
-        Find<GameManager>().GetWorlAndLevel(out world, out level);
+        Find<GameManager>().GetWorldAndLevel(out world, out level);
         Assert.Equal(2, world);
         Assert.Equal(3, level);
     }
