@@ -67,7 +67,6 @@ public class ComecocosEnemy : BaseKustomFSM {
 	{
 		Vector3 desVector = ball.transform.position - transform.position;
 		Vector3 desNormal = desVector.normalized;
-		float distance = desVector.magnitude;
 		
 		// Steps 0.5 units toward the ball; at 0.25 units/s MOVE takes about 2 s.
 		targetPos = transform.position + desNormal * 0.5f;

@@ -104,9 +104,6 @@ public class Menu_End : MonoBehaviour
         // Setting -10 keeps Update from firing again for about 13 seconds.
         timeExcededToShowAd = -10;
 
-        int numberString = stringSequence.Length;
-
-
         // The upper bound is exclusive, so this picks index 0 or 1 only.
         int randomText = Random.Range(0, 2);
         picture.sprite = sprites[randomText];
