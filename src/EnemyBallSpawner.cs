@@ -13,7 +13,7 @@ public class EnemyBallSpawner : MonoBehaviour
     public Vector3 initialForce;
     public float frequenceSpawn = 3;
 
-    float timeToSpwan = 0;
+    float timeToSpawn = 0;
 
     // if game has fully started
     bool hasStarted = false;
@@ -28,13 +28,13 @@ public class EnemyBallSpawner : MonoBehaviour
     {
         if (hasStarted)
         {
-            timeToSpwan += Time.deltaTime;
+            timeToSpawn += Time.deltaTime;
 
-            if (timeToSpwan >= frequenceSpawn)
+            if (timeToSpawn >= frequenceSpawn)
             {
                 // Resetting to zero drops any overshoot, so the spacing is slightly longer than
                 // frequenceSpawn.
-                timeToSpwan = 0;
+                timeToSpawn = 0;
 
                 Transform enemy = LeanPool.Spawn(prefabEnemy, spawnTransform.position, Quaternion.identity);
     

@@ -108,15 +108,15 @@ public class Menu_Gift : MonoBehaviour
         {
             int l = Random.Range(0, levels.arrayLevels.Length);
 
-            string lvlSTring = levels.arrayLevels[l];
-            System.Text.RegularExpressions.MatchCollection mc = System.Text.RegularExpressions.Regex.Matches(lvlSTring, "[0-9]+");
+            string lvlString = levels.arrayLevels[l];
+            System.Text.RegularExpressions.MatchCollection mc = System.Text.RegularExpressions.Regex.Matches(lvlString, "[0-9]+");
             int world = int.Parse(mc[0].Value);
             int stage = int.Parse(mc[1].Value);
 
             nameGift.text += " World " + world + " Level " + stage;
 
             // Writing 3 under the level-name key marks that level as unlocked.
-            PlayerPrefs.SetInt(lvlSTring, 3);
+            PlayerPrefs.SetInt(lvlString, 3);
 
         }
 
