@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using UTNotifications;
 using Xunit;
 
-/// <summary>One test a job of JOBS.md, played through the example's scenes and commands.</summary>
+/// <summary>One test for each job the game offers, played through the example's scenes and commands.</summary>
 public class JobTests : GameTest
 {
     GameManager Game { get { return Get<GameManager>("GameManager"); } }
